@@ -246,7 +246,7 @@ public class MenuController : MonoBehaviour {
                 secondaryMenuController.ChangeButtonsEnable(true);
                 mainCanvas.GetComponent<Animator>().Play("GameLostAnimation");
                 ChangeBottomBoundryPosition(menuPanel);
-
+                StartCoroutine(StartPlayMenuMusicInCaseStillInMenu(2f));
                 break;
 
             default:
@@ -311,6 +311,7 @@ public class MenuController : MonoBehaviour {
     }
 
     public void HighscoresButtonClicked() {
+        highScoreController.MakeSureGlobalHighScoreDataIsLoaded(false);
     }
 
     public void FacebookButtonWasClicked()

@@ -5,6 +5,17 @@ public class ScreenCapture : MonoBehaviour {
     public int resWidth;
     public int resHeight;
 
+    // Runs after every Update, so the capture shows the finished frame.
+    private void LateUpdate() {
+        if (Input.GetKeyDown(KeyCode.K)) {
+            Texture2D screenShot = new Texture2D(resWidth, resHeight);
+            screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
+            string filename = ScreenShotName(resWidth, resHeight);
+            System.IO.File.WriteAllBytes(filename, screenShot.EncodeToPNG());
+            Debug.Log(String.Format("Took screenshot to: {0}", filename));
+        }
+    }
+
     /// <summary>
     /// The name holds width, height and a timestamp to the second, so captures taken in different
     /// seconds get different names.

@@ -1,3 +1,4 @@
+using Microsoft.Phone.Tasks;
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -33,12 +34,17 @@ namespace UniRateWP {
 		public static UniRatePromptResult result;
 
 		public static void Log(string msg) {
+			Console.WriteLine(msg);
 		}
 
 		public static void OpenWPMarket(string appID) {
+			new MarketplaceDetailTask { ContentIdentifier = appID }.Show();
 		}
 
 		public static void ShowPrompt(string aTitle, string aMsg, string aRateTitle, string aCanceltitle, string aRemindTitle) {
+			var messageBox = new UniRateMessageBox(aTitle, aMsg, aRateTitle, aCanceltitle, aRemindTitle);
+			messageBox.Dismissed += PromptDismiss;
+			messageBox.Show();
         }
 
 
