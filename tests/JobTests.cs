@@ -93,7 +93,8 @@ public class JobTests {
     [Fact]
     public void HighScoresLoadOnce() {
         Scene scene = new Scene(server);
-        Run(scene, "highscores");
+        new WWW(server + "nominations?score=4&check=False&name=Al");
+        Assert.Contains("Al 4", Run(scene, "highscores"));
         new WWW(server + "nominations?score=8&check=False&name=Cy");
         Assert.DoesNotContain("Cy", Run(scene, "highscores"));
     }
