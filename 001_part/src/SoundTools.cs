@@ -7,7 +7,7 @@ namespace Assets.Scripts {
 
         public static void Initialize(AudioSource[] musicSources, AudioSource startingMusic) {
             _musicSources = musicSources;
-            ToggleMusicMute(GetMusicMute());
+            ApplyMusicMute(GetMusicMute());
             startingMusic.Play();
         }
 
@@ -22,14 +22,18 @@ namespace Assets.Scripts {
         public static void ToggleMusicMute(bool isMuted) {
             PlayerPrefs.SetInt("MusicMute", isMuted ? 1 : 0);
             PlayerPrefs.Save();
-            foreach (AudioSource source in _musicSources) {
-                source.mute = isMuted;
-            }
+            ApplyMusicMute(isMuted);
         }
 
         public static void ToggleSFXMute(bool isMuted) {
             PlayerPrefs.SetInt("SFXMute", isMuted ? 1 : 0);
             PlayerPrefs.Save();
+        }
+
+        private static void ApplyMusicMute(bool isMuted) {
+            foreach (AudioSource source in _musicSources) {
+                source.mute = isMuted;
+            }
         }
     }
 }
