@@ -17,8 +17,8 @@ public class PositionInViewport : MonoBehaviour {
     /// The argument is treated as a screen point and stored in viewport coordinates for
     /// PerformPositioning.
     /// </summary>
-    public void ChangePositioningInScreenView(Vector2 worldPosition) {
-        point = Camera.main.ScreenToViewportPoint(new Vector2(worldPosition.x, worldPosition.y));
+    public void ChangePositioningInScreenView(Vector2 screenPosition) {
+        point = Camera.main.ScreenToViewportPoint(screenPosition);
         PerformPositioning();
     }
 
@@ -27,7 +27,6 @@ public class PositionInViewport : MonoBehaviour {
     /// Moves the object to the stored viewport point through the main camera.
     /// </summary>
     private void PerformPositioning() {
-        Vector3 tmp = Camera.main.ViewportToWorldPoint(point);
-        transform.position = tmp;
+        transform.position = Camera.main.ViewportToWorldPoint(point);
     }
 }
