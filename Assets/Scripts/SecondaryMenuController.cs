@@ -56,22 +56,22 @@ public class SecondaryMenuController : MonoBehaviour {
         // Toggles the pressed panel and hides all others. Pressing the open panel closes it and
         // leaves none open.
         for (int i = 0; i < childPanels.Length; i++) {
-            bool p = false;
+            bool showPanel = false;
             bool isActive = childPanels[i].gameObject.activeSelf;
             if (panel == childPanels[i])
             {
                 if (isActive)
                 {
-                    p = false;
+                    showPanel = false;
                 }
                 else {
-                    p = true;
+                    showPanel = true;
                 }
             }
 
-            childPanels[i].gameObject.SetActive(p);
+            childPanels[i].gameObject.SetActive(showPanel);
 
-            if (p) {
+            if (showPanel) {
                 var parent = childPanels[i].gameObject.transform.parent;
                 var pos = childPanels[i].gameObject.transform.position;
 
