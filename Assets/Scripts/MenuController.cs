@@ -130,30 +130,30 @@ public class MenuController : MonoBehaviour {
         globalHighScoreIndicatorAnimator.Play("GlobalHighScoreIndicatorEntrance");
         _IscurrentlyWaitingForServerForGlobalHighScores = true;
 
-        highScoreController.AddToLocalHighScore(score, new Action<HighScoreResult>(x => {
+        highScoreController.AddToLocalHighScore(score, x => {
             // The local popup appears only for a new first place.
             if (x.BrokeRecord && x.Place == 1) {
                 localHighScorePopup.Score = score;
                 localHighScorePopup.gameObject.SetActive(true);
             }
-        }));
+        });
 
         // The global request is sent half a second after the round ends.
-        StartCoroutine(CoroutineHelper.RunDelayed(new System.Action(() => {
+        StartCoroutine(CoroutineHelper.RunDelayed(() => {
             StartCoroutine(highScoreController.GetNominationData(score, true, x => handleNominationsResponse(x, score)));
-        }), 0.5f));
+        }, 0.5f));
     }
 
-    private void GameController_TriedToFoolUs(int e) {
+    private void GameController_TriedToFoolUs(int score) {
         googleAnalytics.LogEvent(
             "Fraud",
             "TriedToFoolScore",
             "TriedToFoolScore",
-            e);
+            score);
         gotYaPanel.gameObject.SetActive(true);
     }
 
-    private void handleNominationsResponse(Nominations x, int score) {
+    private void handleNominationsResponse(Nominations nominations, int score) {
         // Keeps the loader up for the minimum time. For example, a reply after 0.4 s with a 1.5 s
         // minimum waits 1.1 s more before the exit animation.
         float timePassed = Time.time - timeThatWeStartedTheGlobalIndicator;
@@ -166,13 +166,13 @@ public class MenuController : MonoBehaviour {
         }
 
         // Check if a nomination was made
-        if (x != null && x.Result == NominationResult.PlayerNameRequired) {
+        if (nominations != null && nominations.Result == NominationResult.PlayerNameRequired) {
             // No nomination popup if the player has already started a new round.
             if (gameController.GameStatus != GameStatus.Playing) {
                 // Show Global High Score Nomination
                 globalHighScorePopup.Score = score;
                 string extraData = string.Empty;
-                foreach (Nomination res in x.NominationsData) {
+                foreach (Nomination res in nominations.NominationsData) {
                     extraData += String.Format("{0} place in {1}", AddOrdinal(res.Place), res.Category) + Environment.NewLine;
                 }
 
