@@ -17,13 +17,12 @@ namespace UniRateWP {
 				var appManifest = XElement.Load(AppManifestName);
 				var appElement = appManifest
 					.Descendants(AppNodeName)
-					.Select(manifest => manifest)
 					.SingleOrDefault();
 
 				// A missing manifest, zero or several App elements, or no Title attribute ends in
 				// the catch and leaves both Title and Version null.
-				Title = appElement.Attribute("Title").Value.ToString();
-				Version = appElement.Attribute("Version").Value.ToString();
+				Title = appElement.Attribute("Title").Value;
+				Version = appElement.Attribute("Version").Value;
 			} catch(Exception) {
 			}
 		}
