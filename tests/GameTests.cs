@@ -7,11 +7,11 @@ using UnityEngine;
 using Xunit;
 
 // One class: the engine is static, so the tests run one at a time.
-public class JobTests {
+public class GameTests {
     private readonly StringWriter output = new StringWriter();
     private readonly string server = Scene.StartHighScoreServer();
 
-    public JobTests() {
+    public GameTests() {
         Console.SetOut(output);
         PlayerPrefs.DeleteAll();
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -35,7 +35,7 @@ public class JobTests {
     [InlineData("offline|rate", "RatingStarWasClicked/1\nUniRate: no network\nMenu")]
     [InlineData("facebook", "open https://facebook.com/zenvino")]
     [InlineData("play|key Escape|lose|key Escape", "GameMusic\nPlaying; shown: ; music: GameMusic\n[Canvas]|quit")]
-    public void Job(string commands, string expected) {
+    public void Commands(string commands, string expected) {
         string printed = Run(new Scene(server), commands.Split('|'));
         foreach (string part in expected.Split('|')) Assert.Contains(part, printed);
     }
